@@ -522,7 +522,7 @@ public class TennisGamePhysics : MonoBehaviour
             // For a user serve, the ball is kinematic and hovers until the swipe hit calls
             // StopBallService.
             GetComponent<Rigidbody>().isKinematic = true;
-            Coroutines.instance.StartCoroutine(Coroutines.instance.ServiceTimeBallAnimation());
+            Coroutines.instance.StartCoroutine(ServiceTimeBallAnimation());
         }
         CourtColliders.instance.isValidShot = false;
     }
