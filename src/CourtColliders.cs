@@ -80,7 +80,7 @@ public class CourtColliders : MonoBehaviour
                 ++TennisGamePhysics.instance.countServiceFault;
 
                 // A second fault in a row gives the point to the receiver and clears the count. No
-                // FAULT message or serve restart is scheduled on this path.
+                // FAULT message is shown on this path; the point's ShowGameScore starts the next serve.
                 if (TennisGamePhysics.instance.countServiceFault == 2)
                 {
                     TennisGamePhysics.instance.countServiceFault = 0;
