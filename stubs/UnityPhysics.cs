@@ -67,9 +67,9 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            List<BoxCollider> boxes = Engine.objects.Where(o => o.activeSelf)
-                .SelectMany(o => o.components.OfType<BoxCollider>()).Where(b => b.enabled).ToList();
-            foreach (Rigidbody body in Engine.objects.Where(o => o.activeSelf).Select(o => o.GetComponent<Rigidbody>()).Where(b => b).ToList())
+            List<GameObject> active = Engine.objects.Where(o => o.activeSelf).ToList();
+            List<BoxCollider> boxes = active.SelectMany(o => o.components.OfType<BoxCollider>()).Where(b => b.enabled).ToList();
+            foreach (Rigidbody body in active.Select(o => o.GetComponent<Rigidbody>()).Where(b => b).ToList())
             {
                 SphereCollider sphere = body.GetComponent<SphereCollider>();
                 if (!sphere || !sphere.enabled) continue;
