@@ -65,7 +65,7 @@ public class SwipeControler : MonoBehaviour
 
 	void OnPress (bool isDown)
     {
-        Vector3 pos = Input.GetTouch(0).position;
+        Vector3 pos = Input.touchCount > 0 ? (Vector3)Input.GetTouch(0).position : Input.mousePosition;
         if (isDown)
         {     
             startTouchPoint = pos;
@@ -113,6 +113,7 @@ public class SwipeControler : MonoBehaviour
 						if (canHit)
 						{
 							endTouchPoint = Input.GetTouch(i).position;
+							lastSwipeSpeed = GetSwipeDistance() / (Time.time - lastSwipeTime);
 							onSwipe(GetSwipeDirection(), GetSwipeSpeed(), GetSwipeDistance());
 							canHit = false;
 						}
@@ -126,6 +127,7 @@ public class SwipeControler : MonoBehaviour
 				if (canHit)
 				{
 					endTouchPoint = Input.mousePosition;
+					lastSwipeSpeed = GetSwipeDistance() / (Time.time - lastSwipeTime);
 					onSwipe(GetSwipeDirection(), GetSwipeSpeed(), GetSwipeDistance());
 					canHit = false;
 				}

@@ -191,7 +191,7 @@ public class RuleTests : CourtTest
 	}
 
 	[Fact]
-	public void TheSwipeHalvesItsSidewaysPartAndALongDragHitsEarlyAndTheTrailCanBeOff()
+	public void TheSwipeHalvesItsSidewaysPartAndALongDragHitsEarlyAtItsOwnSpeedAndTheTrailCanBeOffAndAMousePressSwipes()
 	{
 		host.Play(DifficultyLevel.EASY);
 		List<(Vector3 direction, float speed)> heard = new List<(Vector3, float)>();
@@ -202,11 +202,18 @@ public class RuleTests : CourtTest
 		GuiHandler.instance.isSwipeIndicationOn = false;
 		Vector3 trail = Find("SwipeTrail").transform.position;
 		host.Swipe(100, 100, 100, 600, 0.2f);
+		Input.mousePosition = new Vector3(640, 100, 0);
+		Find("SwipeArea").SendMessage("OnPress", true);
+		Engine.Run(0.2f);
+		Input.mousePosition = new Vector3(640, 400, 0);
+		Find("SwipeArea").SendMessage("OnPress", false);
 		SwipeControler.onSwipe -= listener;
 
 		Assert.Equal(new Vector3(0.3f, 0.8f, 0), heard[0].direction);
 		Assert.Equal(500f / 0.2f / (7500 * 720 / 600), heard[0].speed, 3);
-		Assert.Equal(4, heard.Count);
+		Assert.Equal(heard[2].speed, heard[1].speed, 3);
+		Assert.Equal(5, heard.Count);
+		Assert.Equal(Vector3.up, heard[4].direction);
 		Assert.Equal(trail, Find("SwipeTrail").transform.position);
 	}
 
