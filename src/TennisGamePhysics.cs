@@ -107,6 +107,7 @@ public class TennisGamePhysics : MonoBehaviour
     {
         yield return new WaitForSeconds(5f);
         canReverseToNet = true;
+        canMoveToNet = false;
         isMovedToNet = false;
     }
 
@@ -996,12 +997,12 @@ public class TennisGamePhysics : MonoBehaviour
     }
 
     /// <summary>
-    /// x is lerped with t=1, so the player snaps to the ball's x every frame. y follows gradually,
-    /// clamped to 1..7.
+    /// x follows the ball's x at the rate given by difficulty. y follows gradually, clamped to
+    /// 1..7.
     /// </summary>
     void HorizontalMovement(GameObject player, float difficulty)
     {
-        float newPlayerX = Mathf.Lerp(player.transform.position.x, ball.transform.position.x, 1f);
+        float newPlayerX = Mathf.Lerp(player.transform.position.x, ball.transform.position.x, difficulty);
 
         float newPlayerY = Mathf.Lerp(player.transform.position.y, ball.transform.position.y, Time.deltaTime * 5f);
         newPlayerY = Mathf.Clamp(newPlayerY, 1f, 7f);
