@@ -215,7 +215,7 @@ public class TennisGamePhysics : MonoBehaviour
             && !isAITurnToPlay
             && lastSwipeDirection != Vector3.zero)
         {
-            UserHitTurn(lastSwipeDirection, lasetSwipeSpeed, lastSwipeDistance);
+            UserHitTurn(lastSwipeDirection, lastSwipeSpeed, lastSwipeDistance);
             racketaAnimationUser.CrossFade("Racket_BallHit");
             lastSwipeDirection = Vector3.zero;
         }
@@ -401,9 +401,9 @@ public class TennisGamePhysics : MonoBehaviour
         StartBallService();
     }
 
-    public ServiceTurn GetAlternateUser(ServiceTurn sTrun)
+    public ServiceTurn GetAlternateUser(ServiceTurn turn)
     {
-        if (sTrun == ServiceTurn.AI)
+        if (turn == ServiceTurn.AI)
         {
             return ServiceTurn.PLAYER;
         }
@@ -687,10 +687,10 @@ public class TennisGamePhysics : MonoBehaviour
     /// </summary>
     float GetPlayerDistanceFactor()
     {
-        float xPositionClamp = Mathf.Clamp(GetCurrentDistanceFromBaseLine(2), 42f, 77f);
+        float distanceClamp = Mathf.Clamp(GetCurrentDistanceFromBaseLine(2), 42f, 77f);
 
-        xPositionClamp = 0.7f + (0.3f * (xPositionClamp - 42f) / (77f - 42f));
-        return xPositionClamp;
+        distanceClamp = 0.7f + (0.3f * (distanceClamp - 42f) / (77f - 42f));
+        return distanceClamp;
     }
 
     /// <summary>
@@ -698,10 +698,10 @@ public class TennisGamePhysics : MonoBehaviour
     /// </summary>
     float GetAIPlayerDistanceFactor()
     {
-        float xPositionClamp = Mathf.Clamp(GetCurrentDistanceFromBaseLine(1), 42f, 77f);
+        float distanceClamp = Mathf.Clamp(GetCurrentDistanceFromBaseLine(1), 42f, 77f);
 
-        xPositionClamp = 0.7f + (0.3f * (xPositionClamp - 42f) / (77f - 42f));
-        return xPositionClamp;
+        distanceClamp = 0.7f + (0.3f * (distanceClamp - 42f) / (77f - 42f));
+        return distanceClamp;
     }
 
     void AIHitTurn()
@@ -725,23 +725,23 @@ public class TennisGamePhysics : MonoBehaviour
         // bound.
         if (userShotPower < 32f)
         {
-            AIShotPower = Random.Range((int)70, 80);
+            AIShotPower = Random.Range(70, 80);
             heightFactor += 0.1f;
             canReverseToNet = true;
         }
         else if (userShotPower < 70f)
         {
-            AIShotPower = Random.Range((int)65, 70);
+            AIShotPower = Random.Range(65, 70);
             heightFactor += Random.Range(0.06f, 0.09f);
         }
         else if (userShotPower < 75f)
         {
-            AIShotPower = Random.Range((int)68, 70);
+            AIShotPower = Random.Range(68, 70);
             heightFactor += Random.Range(0.07f, 0.09f);
         }
         else
         {
-            AIShotPower = Random.Range((int)43, 50);
+            AIShotPower = Random.Range(43, 50);
             heightFactor += 0.350f;
             canMoveToNet = true;
         }
@@ -750,7 +750,7 @@ public class TennisGamePhysics : MonoBehaviour
         GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
 
         // HARD ignores the tiers above. It always uses power 80 with a flat direction and a height
-        // from addHardDefficultyFactor. The divisor is 1.25 when more than 20 units from the net
+        // from addHardDifficultyFactor. The divisor is 1.25 when more than 20 units from the net
         // and 1.1 when closer.
         if (difficultyLevel == DifficultyLevel.HARD)
         {
@@ -758,12 +758,12 @@ public class TennisGamePhysics : MonoBehaviour
             direction.y = 0f;
             if (Mathf.Abs(AIPlayer.transform.position.z - net.transform.position.z) > 20f)
             {
-                heightFactor = (addHardDefficultyFactor()) / 1.25f;
+                heightFactor = (addHardDifficultyFactor()) / 1.25f;
 
             }
             else
             {
-                heightFactor = (addHardDefficultyFactor()) / 1.1f;
+                heightFactor = (addHardDifficultyFactor()) / 1.1f;
             }
         }
         else
@@ -781,7 +781,7 @@ public class TennisGamePhysics : MonoBehaviour
     /// Lift from ball height above gameBase: 0 gives 0.25, and 5 or more gives 0.05. Lerp clamps
     /// beyond 5.
     /// </summary>
-    float addHardDefficultyFactor()
+    float addHardDifficultyFactor()
     {
         float distanceFromGround = Mathf.Abs(gameBase.position.y - (transform.position.y));
         float heightOffset = Mathf.Lerp(0.25f, 0.05f, distanceFromGround / 5f);
@@ -851,7 +851,7 @@ public class TennisGamePhysics : MonoBehaviour
             Vector3.Distance(transform.position, net.transform.position));
     }
     Vector3 lastSwipeDirection;
-    float lasetSwipeSpeed;
+    float lastSwipeSpeed;
     float lastSwipeDistance;
     float bounciness;
 
@@ -864,7 +864,7 @@ public class TennisGamePhysics : MonoBehaviour
         if (isAITurnToPlay || direction.y < 0f) return;
         lastSwipeDirection = direction;
         lastSwipeDistance = distance;
-        lasetSwipeSpeed = speed;
+        lastSwipeSpeed = speed;
     }
 
     /// <summary>
@@ -983,7 +983,7 @@ public class TennisGamePhysics : MonoBehaviour
             {
                 userShotPower = 80;
                 direction.z = 0f;
-                heightFactor = Mathf.Clamp(((addHardDefficultyFactor() / 1.25f)), 0f, 0.2f);
+                heightFactor = Mathf.Clamp(((addHardDifficultyFactor() / 1.25f)), 0f, 0.2f);
             }
             // The swipe's y axis becomes court depth (z), and its z plus the height factor becomes
             // vertical speed.
