@@ -53,7 +53,7 @@ public class CourtColliders : MonoBehaviour
         TennisGamePhysics.instance.ResetService();
     }
 
-    public IEnumerator WaitForTimea()
+    public IEnumerator WaitForNextGame()
     {
         yield return new WaitForSeconds(7.0f);
         TennisGamePhysics.instance.ResetService();

@@ -48,7 +48,7 @@ public class GuiHandler : MonoBehaviour
 		inGameView.gamesLabel.text = wins[0] + " - " + wins[1];
 		if (points[0] == 0 && points[1] == 0)
 		{
-			CourtColliders.instance.StartCoroutine(CourtColliders.instance.WaitForTimea());
+			CourtColliders.instance.StartCoroutine(CourtColliders.instance.WaitForNextGame());
 		}
 		else
 		{
