@@ -106,7 +106,7 @@ public class SwipeControler : MonoBehaviour
 				{
 					if (Input.GetTouch(i).phase == TouchPhase.Moved)
 					{
-						SetTrail((Vector3)Input.GetTouch(i).position);
+						SetTrail(Input.GetTouch(i).position);
 
 						// This fires once, on the first move after the delay, ending the swipe
 						// early.
