@@ -79,9 +79,6 @@ public class CameraMovement : MonoBehaviour
 
 		Vector3 pos = transform.position;
 		transform.position = new Vector3(-15.71f, 10, 0);
-		Vector3 from = transform.eulerAngles;
-		from = new Vector3(0, from.y, 0);
-		Vector3 to = from * 1;
 
 		while (i < 1.0f) {
 
