@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static TennisGamePhysics;
 
-/// <summary>The rules the jobs rest on: line calls, scoring, the computer's returns, the player's
+/// <summary>The rules the game rests on: line calls, scoring, the computer's returns, the player's
 /// shots, the swipe, the sound settings and the cut-scene's error paths.</summary>
 public class RuleTests : CourtTest
 {

@@ -2,8 +2,8 @@ using UnityEngine;
 using Xunit;
 using static TennisGamePhysics;
 
-/// <summary>One test a job of shared/PLAN.md, driven as a player does.</summary>
-public class JobTests : CourtTest
+/// <summary>One test for each thing the game does, driven as a player does.</summary>
+public class PlayTests : CourtTest
 {
 	[Fact]
 	public void PlayStartsAMatchWithThePlayerServingFromTheLeft()
